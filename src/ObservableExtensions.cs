@@ -16,27 +16,31 @@ public static class ObservableExtensions
         var taskCompletionSource = new TaskCompletionSource<TElement>();
         IDisposable? subscription = null;
 
-        cancellationToken?.Register(() =>
+        var registration = cancellationToken?.Register(() =>
         {
             subscription?.Dispose();
             taskCompletionSource.TrySetCanceled();
         });
 
-        // If the source emits during Subscribe, subscription is still null here, so the
-        // subscription stays alive until the caller disposes elsewhere.
+        // If the source emits during Subscribe, subscription is still null in these callbacks,
+        // so it is disposed once Subscribe returns.
         subscription = observable.Subscribe(element =>
         {
             subscription?.Dispose();
+            registration?.Dispose();
             taskCompletionSource.TrySetResult(element);
         }, exception =>
         {
             subscription?.Dispose();
+            registration?.Dispose();
             taskCompletionSource.TrySetException(exception);
         }, () =>
         {
             subscription?.Dispose();
+            registration?.Dispose();
             taskCompletionSource.TrySetCanceled();
         });
+        if (taskCompletionSource.Task.IsCompleted) subscription.Dispose();
 
         return taskCompletionSource.Task;
     }

@@ -27,6 +27,22 @@ public class ExtensionsTests
         subject.OnNext(2);
         Assert.Equal(1, await task);
         Assert.False(subject.HasObservers);
+
+        var current = new BehaviorSubject<int>(3);
+        Assert.Equal(3, await current.NextAsync());
+        Assert.False(current.HasObservers);
+    }
+
+    [Fact]
+    public async Task NextAsyncReleasesTokenOnceDone()
+    {
+        using var source = new CancellationTokenSource();
+        var observable = new CountingObservable();
+        var task = observable.NextAsync(source.Token);
+        observable.Observer!.OnNext(1);
+        Assert.Equal(1, await task);
+        source.Cancel();
+        Assert.Equal(1, observable.Disposals);
     }
 
     [Fact]
@@ -61,5 +77,19 @@ public class ExtensionsTests
         Assert.Same(child, child.DisposeLaterBy(parent));
         parent.Dispose();
         Assert.True(child.IsDisposed);
+    }
+
+    private sealed class CountingObservable : IObservable<int>, IDisposable
+    {
+        public IObserver<int>? Observer;
+        public int Disposals;
+
+        public IDisposable Subscribe(IObserver<int> observer)
+        {
+            Observer = observer;
+            return this;
+        }
+
+        public void Dispose() => Disposals++;
     }
 }
